@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum AudioLinkType
+{
+    Unknown,
+    Effect,
+    MenuMusic,
+    LevelMusic,
+    UniversalMusic,
+}

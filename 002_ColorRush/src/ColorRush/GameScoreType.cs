@@ -1,0 +1,9 @@
+namespace ColorRush
+{
+	public enum GameScoreType
+	{
+		Classic,
+		Zen,
+		Timeless,
+	}
+}

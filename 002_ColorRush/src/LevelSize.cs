@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum LevelSize
+{
+    Unclassified,
+    Small,
+    Medium,
+    Large
+}

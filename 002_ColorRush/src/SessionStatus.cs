@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum SessionStatus
+{
+    Unknown,
+    Open,
+    Active,
+    Complete,
+    Abandoned,
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum TileBlendType
+{
+    NONE,
+    Vertical,
+    Horizontal,
+    Cross,
+    Right,
+    Up,
+    Left,
+    Down,
+    Drag
+}
