@@ -788,12 +788,12 @@ public class SortedBlendDatabase
 
         public int GetHeight()
         {
-            return _width;
+            return _height;
         }
 
         public int GetWidth()
         {
-            return _height;
+            return _width;
         }
 
         public int[] GetIndicies()

@@ -10,6 +10,7 @@ using ColorRush;
 using ColorRush.Menus;
 using ColorRush.Objects;
 
+using GameProgress;
 using RateThisApp;
 
 namespace ColorRush.Menus {

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public static class CollectionExtensions
+{
+    public static bool IsNullOrEmpty<T>(this ICollection<T> collection)
+    {
+        return collection == null || collection.Count == 0;
+    }
+}

@@ -1,0 +1,11 @@
+using ColorRush.Objects;
+
+namespace ColorRush.Menus {
+  static class BoxesMode {
+
+    public static void TriggerMoney(GUIHit sender) {
+      MenuBase.Show<Store>();
+    }
+  }
+
+}

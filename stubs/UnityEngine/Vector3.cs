@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine: Vector3 and Quaternion.
+using System;
+
+namespace UnityEngine
+{
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+        public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        }
+
+        public static Vector3 operator -(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        }
+
+        public static Vector3 operator *(Vector3 a, float d)
+        {
+            return new Vector3(a.x * d, a.y * d, a.z * d);
+        }
+
+        public static Vector3 operator *(float d, Vector3 a)
+        {
+            return new Vector3(a.x * d, a.y * d, a.z * d);
+        }
+
+        // Like the engine: equal when the squared distance is tiny.
+        public static bool operator ==(Vector3 lhs, Vector3 rhs)
+        {
+            Vector3 d = lhs - rhs;
+            return d.x * d.x + d.y * d.y + d.z * d.z < 9.99999944E-11f;
+        }
+
+        public static bool operator !=(Vector3 lhs, Vector3 rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(x, y, z);
+        }
+    }
+
+    public struct Quaternion
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+        // Degrees; turns about z first, then x, then y, as the engine does.
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AxisTurn(0f, 1f, 0f, y) * AxisTurn(1f, 0f, 0f, x) * AxisTurn(0f, 0f, 1f, z);
+        }
+
+        private static Quaternion AxisTurn(float ax, float ay, float az, float degrees)
+        {
+            double half = degrees * Math.PI / 360.0;
+            float s = (float)Math.Sin(half);
+            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+
+        public static Quaternion Inverse(Quaternion q)
+        {
+            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
+            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
+        }
+
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                // Rotation matrix entries of the rotation, read back in the z, x, y order of Euler.
+                float m12 = 2f * (y * z - w * x);
+                float sinX = Math.Clamp(-m12, -1f, 1f);
+                double ex = Math.Asin(sinX);
+                double ey;
+                double ez;
+                if (Math.Abs(sinX) < 0.99999f)
+                {
+                    ey = Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+                    ez = Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+                }
+                else
+                {
+                    ey = Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
+                    ez = 0.0;
+                }
+                return new Vector3(ToDegrees(ex), ToDegrees(ey), ToDegrees(ez));
+            }
+        }
+
+        private static float ToDegrees(double radians)
+        {
+            double d = radians * 180.0 / Math.PI % 360.0;
+            return (float)(d < 0.0 ? d + 360.0 : d);
+        }
+    }
+}
