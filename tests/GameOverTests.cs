@@ -170,7 +170,7 @@ namespace Tests
             Click("gameOver.retry");
             Click(button);
             Assert.Equal(0, Logged("AdNetwork.Show: interstitial"));
-            Assert.Equal(opened, Logged("OpenURL: https://play.google.com/"));
+            Assert.Equal(opened, Logged("OpenURL: https://store.example/"));
             EngineLoop.Run(1.6f);
             Assert.Equal(0, GameManager.ActiveScore.LevelIndex);
             Assert.NotNull(Find("playing.pause"));

@@ -302,7 +302,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || field.IsInitOnly) continue;
+                    if (field.Attributes.HasFlag(FieldAttributes.NotSerialized) || field.IsInitOnly) continue;
                     field.SetValue(target, Remap(field.GetValue(source), map));
                 }
             }

@@ -33,10 +33,14 @@ namespace GameProgress
 			get { return GameScoreType == GameScoreType.Timeless ? Mistakes >= MaxMistakes : TimeRemaining <= 0; }
 		}
 
+		/// <summary>
+		/// Runs the time down to 0; the total counts only the time that ran.
+		/// </summary>
 		public void Tick(float dt)
 		{
-			TimeRemaining = Mathf.Max(0f, TimeRemaining - dt);
-			TotalTime += dt;
+			float step = Mathf.Min(dt, TimeRemaining);
+			TimeRemaining -= step;
+			TotalTime += step;
 		}
 
 		public void AdjustTime(float seconds)

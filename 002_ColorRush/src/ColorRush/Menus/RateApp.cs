@@ -13,7 +13,7 @@ namespace ColorRush.Menus {
 
     public const string RegisterPrefix = "rateApp.";
 
-    private const string StoreUrl = "https://play.google.com/store/apps/details?id=com.example.chromarush";
+    private const string StoreUrl = "https://store.example/apps/details?id=com.example.game";
 
     private static Action _quitAction = null;
 

@@ -32,7 +32,7 @@ namespace ColorRush.Menus {
     }
 
     public static void TriggerEmail(GUIHit sender) {
-      Application.OpenURL("mailto:support@game-server.example?subject=Chroma%20Rush%20" + Application.version);
+      Application.OpenURL("mailto:support@game-server.example?subject=Feedback%20" + Application.version);
     }
   }
 
