@@ -72,9 +72,9 @@ public static class Program
         Console.WriteLine("== " + step + " (t = " + Time.time.ToString("0.00") + " s)");
         Console.WriteLine("   buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<GUIHit>(false).Select(hit => hit.name)));
         Console.WriteLine("   groups: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Transform>(false).Where(t => t.name.EndsWith("Group")).Select(t => t.name)));
-        GameObject clock = ObjectRegister.Get<GameObject>("GameClock(Clone)");
+        GameObject clock = ObjectRegister.Get<GameObject>("gameClock.clockAnim");
         if (clock != null)
-            Console.WriteLine("   clock: " + (clock.activeInHierarchy ? "shown" : "hidden") + ", face #"
+            Console.WriteLine("   clock: " + (clock.activeSelf ? "shown" : "hidden") + ", face #"
                 + ObjectRegister.Get<DynamicMaterial>("gameClock.clockFaceMaterial").ColorSource.ToHexString());
         if (GameManager.ActiveScore != null)
             Console.WriteLine("   round: level " + GameManager.ActiveScore.LevelIndex + ", time left " + GameManager.ActiveScore.TimeRemaining.ToString("0.00")

@@ -11,14 +11,6 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
 
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;
@@ -49,29 +41,6 @@ namespace UnityEngine
                 }
                 _keys.Sort((a, b) => a.time.CompareTo(b.time));
             }
-        }
-
-        public int length { get { return _keys.Count; } }
-
-        // Returns the new key's index, or -1 when a key already sits at that time.
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < _keys.Count && _keys[index].time < key.time)
-            {
-                index++;
-            }
-            if (index < _keys.Count && _keys[index].time == key.time)
-            {
-                return -1;
-            }
-            _keys.Insert(index, key);
-            return index;
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
         }
 
         // Cubic Hermite between the two keys around time; the end values outside the keys.

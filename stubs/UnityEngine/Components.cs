@@ -56,29 +56,18 @@ namespace UnityEngine
         public float volume = 1f;
         public AudioClip clip;
         [NonSerialized] private bool _playing;
+        [NonSerialized] private float _startTime;
 
+        // Sounding once its delay has passed.
         public bool isPlaying
         {
-            get { return _playing; }
-        }
-
-        // The time at which the last Play or PlayDelayed starts sounding.
-        [NonSerialized] public float playStartTime;
-
-        public void Play()
-        {
-            PlayDelayed(0f);
+            get { return _playing && Time.time >= _startTime; }
         }
 
         public void PlayDelayed(float delay)
         {
             _playing = true;
-            playStartTime = Time.time + delay;
-        }
-
-        public void Stop()
-        {
-            _playing = false;
+            _startTime = Time.time + delay;
         }
     }
 
@@ -123,15 +112,6 @@ namespace UnityEngine
         {
             States.RemoveAll(state => state.name == newName);
             States.Add(new AnimationState { name = newName, clip = newClip });
-        }
-
-        public bool Play(string name)
-        {
-            AnimationState state = this[name];
-            if (state == null) return false;
-            state.enabled = true;
-            state.weight = 1f;
-            return true;
         }
 
         // Poses the enabled states at their times; the placeholder clips animate no values.

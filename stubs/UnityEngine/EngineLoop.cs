@@ -108,14 +108,13 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         internal static int frameCount;
 
         internal static void Advance(float delta)
         {
             frameCount++;
             realtimeSinceStartup += delta;
-            deltaTime = delta * timeScale;
+            deltaTime = delta;
             time += deltaTime;
             smoothDeltaTime = smoothDeltaTime == 0f ? deltaTime : smoothDeltaTime + (deltaTime - smoothDeltaTime) * 0.2f;
         }
@@ -124,7 +123,6 @@ namespace UnityEngine
         {
             time = deltaTime = smoothDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 

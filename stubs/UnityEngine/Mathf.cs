@@ -10,11 +10,6 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
-
         public static float Min(float a, float b)
         {
             return a < b ? a : b;
@@ -35,19 +30,9 @@ namespace UnityEngine
             return a > b ? a : b;
         }
 
-        public static float Clamp(float value, float min, float max)
-        {
-            return value < min ? min : value > max ? max : value;
-        }
-
-        public static int Clamp(int value, int min, int max)
-        {
-            return value < min ? min : value > max ? max : value;
-        }
-
         public static float Clamp01(float value)
         {
-            return Clamp(value, 0f, 1f);
+            return value < 0f ? 0f : value > 1f ? 1f : value;
         }
 
         public static float Lerp(float a, float b, float t)
@@ -69,16 +54,6 @@ namespace UnityEngine
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);
-        }
-
-        public static float Sqrt(float f)
-        {
-            return (float)Math.Sqrt(f);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
         }
     }
 

@@ -48,11 +48,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
@@ -64,20 +59,9 @@ namespace UnityEngine
             {
                 return GameObject.CloneHierarchy(go);
             }
-            if (original is Component component)
-            {
-                GameObject copy = GameObject.CloneHierarchy(component.gameObject);
-                int index = component.gameObject.components.IndexOf(component);
-                return copy.components[index];
-            }
             var clone = (Object)original.MemberwiseClone();
             clone.name = original.name + "(Clone)";
-            clone.CopyInternals();
             return clone;
-        }
-
-        internal virtual void CopyInternals()
-        {
         }
 
         public static void Destroy(Object obj)
@@ -199,15 +183,10 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
             return Hierarchy()
                 .Where(go => includeInactive || go.activeInHierarchy)
                 .SelectMany(go => go.components.OfType<T>())
-                .ToArray();
+                .FirstOrDefault();
         }
 
         public void SendMessage(string methodName, object value = null)
@@ -302,11 +281,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.Attributes.HasFlag(FieldAttributes.NotSerialized) || field.IsInitOnly) continue;
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly) continue;
                     field.SetValue(target, Remap(field.GetValue(source), map));
                 }
             }
-            target.CopyInternals();
         }
 
         private static object Remap(object value, Dictionary<object, object> map)
@@ -411,17 +389,11 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine coroutine)
-        {
-            if (coroutine == null) return;
-            coroutine.done = true;
-            coroutines.Remove(coroutine);
-        }
-
         public void StopAllCoroutines()
         {
-            foreach (Coroutine coroutine in coroutines.ToList())
-                StopCoroutine(coroutine);
+            foreach (Coroutine coroutine in coroutines)
+                coroutine.done = true;
+            coroutines.Clear();
         }
 
         internal override void SendAwake()
@@ -466,16 +438,6 @@ namespace UnityEngine
         public int childCount
         {
             get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public Transform Find(string childName)
-        {
-            return children.FirstOrDefault(child => child.name == childName);
         }
 
         public Quaternion rotation

@@ -48,7 +48,6 @@ namespace UnityEngine
                 string key = Uri.UnescapeDataString(parts[1]);
                 string value = Uri.UnescapeDataString(parts[2]);
                 if (parts[0] == "i") _values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-                else if (parts[0] == "f") _values[key] = float.Parse(value, CultureInfo.InvariantCulture);
                 else _values[key] = value;
             }
         }
@@ -58,7 +57,7 @@ namespace UnityEngine
             if (_values == null) return;
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllLines(FilePath, _values.Select(pair =>
-                (pair.Value is int ? "i" : pair.Value is float ? "f" : "s") + "\t" +
+                (pair.Value is int ? "i" : "s") + "\t" +
                 Uri.EscapeDataString(pair.Key) + "\t" +
                 Uri.EscapeDataString(Convert.ToString(pair.Value, CultureInfo.InvariantCulture))));
         }
@@ -69,16 +68,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value)
-        {
-            Values[key] = value;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
         {
             Values[key] = value;
         }

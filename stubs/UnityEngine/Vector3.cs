@@ -35,33 +35,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
-
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        // Like the engine: equal when the squared distance is tiny.
-        public static bool operator ==(Vector3 lhs, Vector3 rhs)
-        {
-            Vector3 d = lhs - rhs;
-            return d.x * d.x + d.y * d.y + d.z * d.z < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Vector3 lhs, Vector3 rhs)
-        {
-            return !(lhs == rhs);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y, z);
-        }
     }
 
     public struct Quaternion
@@ -107,30 +80,6 @@ namespace UnityEngine
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Rotation matrix entries of the rotation, read back in the z, x, y order of Euler.
-                float m12 = 2f * (y * z - w * x);
-                float sinX = Math.Clamp(-m12, -1f, 1f);
-                double ex = Math.Asin(sinX);
-                double ey;
-                double ez;
-                if (Math.Abs(sinX) < 0.99999f)
-                {
-                    ey = Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-                }
-                else
-                {
-                    ey = Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-                    ez = 0.0;
-                }
-                return new Vector3(ToDegrees(ex), ToDegrees(ey), ToDegrees(ez));
-            }
         }
 
         private static float ToDegrees(double radians)
