@@ -16,7 +16,7 @@ namespace UnityEngine
             List<MonoBehaviour> behaviours = Scene.ActiveBehaviours();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
             {
-                if (!Scene.IsLive(behaviour) || behaviour.started) continue;
+                if (!Scene.IsLive(behaviour)) continue;
                 behaviour.started = true;
                 Scene.Send(behaviour, "Start");
             }
@@ -24,11 +24,12 @@ namespace UnityEngine
             {
                 if (Scene.IsLive(behaviour)) Scene.Send(behaviour, "Update");
             }
+            // Deactivating or destroying an object stops its coroutines, which marks them done.
             foreach (MonoBehaviour behaviour in Scene.ActiveBehaviours(true))
             {
                 foreach (Coroutine coroutine in behaviour.coroutines.ToList())
                 {
-                    if (!coroutine.done && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy && coroutine.Ready())
+                    if (!coroutine.done && coroutine.Ready())
                         coroutine.Step();
                 }
             }

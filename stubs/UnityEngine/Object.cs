@@ -339,16 +339,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            gameObject.SendMessage(methodName, value);
-        }
-
         internal virtual void SendAwake()
         {
         }

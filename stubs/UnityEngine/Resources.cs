@@ -70,8 +70,9 @@ namespace UnityEngine
                         foreach (string typeName in parts[1].Split(',').Select(t => t.Trim()))
                             go.AddComponent(FindComponentType(typeName));
                     }
-                    if (go.GetComponent<Animation>() != null)
-                        go.GetComponent<Animation>().clip = new AnimationClip { name = go.name };
+                    Animation animation = go.GetComponent<Animation>();
+                    if (animation != null)
+                        animation.clip = new AnimationClip { name = go.name };
                     go.SetActive(!inactive);
                 }
                 return root;
