@@ -90,6 +90,7 @@ namespace Tests
         public void ExtendCountdownRunsFromTenThenTakesRetryPath()
         {
             EndRound(false);
+            int before = GameEconManager.GetMoney();
             EngineLoop.Run(1.05f);
             Assert.True(Find("gameOver.extendGroup").activeSelf);
             Assert.False(Find("gameOver.retryGroup").activeSelf);
@@ -100,6 +101,28 @@ namespace Tests
             Assert.False(Find("gameOver.extendGroup").activeSelf);
             Assert.True(Find("gameOver.retryGroup").activeSelf);
             Assert.True(Find("playing.pause") == null);
+            EngineLoop.Run(1f);
+            Assert.Equal(before + 36, GameEconManager.GetMoney());
+        }
+
+        [Fact]
+        public void DecliningTheExtendEndsItsCountdownSoTheCountUpPaysOnce()
+        {
+            EndRound(false);
+            int before = GameEconManager.GetMoney();
+            EngineLoop.Run(1.05f);
+            Click("gameOver.closeExtend");
+            int countUps = 0;
+            string last = null;
+            for (int frame = 0; frame < 11 * 60; frame++)
+            {
+                EngineLoop.Step(1f / 60f);
+                string shown = Text("gameOver.scoreText");
+                if (shown != last && shown.EndsWith(">00</color>")) countUps++;
+                last = shown;
+            }
+            Assert.Equal(1, countUps);
+            Assert.Equal(before + 36, GameEconManager.GetMoney());
         }
 
         [Theory]

@@ -298,9 +298,9 @@ namespace ColorRush.Menus {
 
       // Uses real time, so the ten seconds run even when Time.timeScale is 0.
       while ((Time.realtimeSinceStartup - startTime) < timeout) {
-        // The text is gone when the menu was torn down; the coroutine then ends without calling
-        // CloseExtend.
-        if (text == null)
+        // The text is gone when the menu was torn down, and the extend is off once it was given
+        // up; either way the coroutine ends without calling CloseExtend.
+        if (text == null || !GameManager.ActiveScore.ExtendAvailable())
           yield break;
 
         // Rounded up, so 9.2 s left shows 10 and the label reads 1 until time runs out.
