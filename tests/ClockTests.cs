@@ -71,6 +71,23 @@ namespace Tests
         }
 
         [Fact]
+        public void CountDownShowsLastSecondsRoundedUp()
+        {
+            GameScore score = Round(7.5f);
+            Frames(1);
+            GameObject pivot = ObjectRegister.Get<GameObject>("gameClock.countDownPiv");
+            TextMesh digits = ObjectRegister.Get<TextMesh>("gameClock.countDownText");
+            Assert.True(pivot.activeSelf);
+            Assert.Equal("8", digits.text);
+            score.TimeRemaining = 4f;
+            Frames(1);
+            Assert.Equal("4", digits.text);
+            score.TimeRemaining = 30f;
+            Frames(1);
+            Assert.False(pivot.activeSelf);
+        }
+
+        [Fact]
         public void HideShowAndClear()
         {
             Round(35f);

@@ -73,11 +73,15 @@ namespace Tests
             Start();
             Click("title.play");
             EngineLoop.Run(2f);
+            GameManager.ActiveScore.TimeRemaining = 4f;
+            EngineLoop.Step(1f / 60f);
+            AudioSource warning = ObjectRegister.Get<AudioSource>("gameClock.audioSource");
             float left = GameManager.ActiveScore.TimeRemaining;
             Click("playing.pause");
             Assert.Equal(GameGlobals.GameBackgroundColor, Camera.main.backgroundColor);
             EngineLoop.Run(2f);
             Assert.Equal(left, GameManager.ActiveScore.TimeRemaining);
+            Assert.Equal(0f, warning.volume);
 
             string logged = null;
             Application.LogCallback log = (condition, stack, type) => logged = condition;
@@ -91,6 +95,7 @@ namespace Tests
             Assert.True(Find("gamePaused.resume") == null);
             EngineLoop.Run(1f);
             Assert.InRange(GameManager.ActiveScore.TimeRemaining, left - 1.1f, left - 0.9f);
+            Assert.Equal(1f - GameManager.ActiveScore.TimeRemaining / 8f, warning.volume, 3);
         }
     }
 }

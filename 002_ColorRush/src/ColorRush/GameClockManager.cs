@@ -25,6 +25,7 @@ namespace ColorRush
 		/// <summary>
 		/// Builds the clock on the first call and after Clear. UpdateClock runs first because it
 		/// sets the target time, face color and time scale that UpdateClockAnim reads.
+		/// UpdateCountDown then shows the last seconds.
 		/// </summary>
 		static public void Update ()
 		{
@@ -33,6 +34,7 @@ namespace ColorRush
 
 			_instance.UpdateClock ();
 			_instance.UpdateClockAnim ();
+			UpdateCountDown ();
 		}
 
 		static float _timeScale = 1f;

@@ -30,13 +30,17 @@ namespace ColorRush.Menus {
 
     protected override void Update() {
       GameScore score = GameManager.ActiveScore;
-      if (score.Pause)
-        return;
 
+      // A paused classic round still updates its clock, which silences the warning, while its
+      // time stands still.
       if (score.GameScoreType == GameScoreType.Classic) {
-        score.Tick(Time.deltaTime);
+        if (!score.Pause)
+          score.Tick(Time.deltaTime);
         GameClockManager.Update();
       }
+
+      if (score.Pause)
+        return;
 
       if (score.IsOver && !_gameOverShown) {
         _gameOverShown = true;
