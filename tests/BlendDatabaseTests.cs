@@ -73,6 +73,19 @@ namespace Tests
         }
 
         [Fact]
+        public void GroupsNearEitherEndAreShiftedJustInsideTheRanking()
+        {
+            var db = new SortedBlendDatabase(30f);
+            db.AddBlend(Red, Orange);
+            db.GetBlendFromDeltaScale(0);
+            Assert.Equal(11, db.GetMaxIndex());
+            Color[] Picks(params int[] indices) => indices.SelectMany(db.GetBlendFromIndex).ToArray();
+            Assert.Equal(Picks(0, 1, 2), db.GetBlendFromDeltaScale(0, 3));
+            Assert.Equal(Picks(9, 10, 11), db.GetBlendFromDeltaScale(1, 3));
+            Assert.Equal(Picks(5, 6, 7), db.GetBlendFromDeltaScale(0.5f, 3));
+        }
+
+        [Fact]
         public void HueVariationsTurnTheWheel()
         {
             var green = Color.red.OffsetColor(120);

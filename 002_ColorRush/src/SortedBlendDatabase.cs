@@ -357,7 +357,7 @@ public class SortedBlendDatabase
         // Shifts the whole group right when it starts below zero, keeping the spacing.
         if (allIndicies[0] < 0)
         {
-            var offset = 1 - allIndicies[0];
+            var offset = -allIndicies[0];
             for (var i = 0; i < allIndicies.Length; i++)
             {
                 allIndicies[i] += offset;
@@ -367,7 +367,7 @@ public class SortedBlendDatabase
         // Shifts the whole group left when it runs past the end, keeping the spacing.
         if (allIndicies[allIndicies.Length - 1] >= _variationIndicies.Length)
         {
-            var offset = allIndicies[allIndicies.Length - 1] - _variationIndicies.Length;
+            var offset = allIndicies[allIndicies.Length - 1] - (_variationIndicies.Length - 1);
             for (var i = 0; i < allIndicies.Length; i++)
             {
                 allIndicies[i] -= offset;
