@@ -86,6 +86,22 @@ namespace Tests
             Assert.Equal(new[] { "money", "speed" }, new[] { padded.name, trimmed.name });
         }
 
+        [Fact]
+        public void SnapKeysTimeRoundsEveryCurvesKeysToWholeLevels()
+        {
+            EngineLoop.Reset();
+            var stream = AddStream(NewEditor(), "money", new[] { "a", "b", "c" },
+                new AnimationCurve(new Keyframe(2.4f, 5, 0.5f, 0.25f), new Keyframe(6.6f, 8, -1, 2)),
+                null,
+                new AnimationCurve(new Keyframe(0.7f, 1, 0, 0)));
+
+            stream.SnapKeysTime();
+
+            Assert.Equal(new[] { new Keyframe(2, 5, 0.5f, 0.25f), new Keyframe(7, 8, -1, 2) }, stream.AnimationCurves[0].keys);
+            Assert.Null(stream.AnimationCurves[1]);
+            Assert.Equal(new[] { new Keyframe(1, 1, 0, 0) }, stream.AnimationCurves[2].keys);
+        }
+
         [Theory]
         [InlineData("not json")]
         [InlineData("{\"id\": \"money\"")]

@@ -20,6 +20,18 @@ public class PropertyStream : MonoBehaviour, IJSON
     [ContextMenu("Snap Keys Time")]
     public void SnapKeysTime()
     {
+        foreach (var curve in AnimationCurves)
+        {
+            if (curve == null) continue;
+
+            var keys = curve.keys;
+            for (var i = 0; i < keys.Length; i++)
+            {
+                keys[i].time = Mathf.RoundToInt(keys[i].time);
+            }
+
+            curve.keys = keys;
+        }
     }
 
     /// <summary>
