@@ -55,6 +55,10 @@ namespace Tests
             Assert.Equal(Describe(editor), Describe(loaded));
             Assert.Equal(2, loaded.transform.childCount);
             Assert.All(loaded.PropertyStreams, s => Assert.Same(loaded.transform, s.transform.parent));
+
+            loaded.FromJSON(LFJSONObject.Parse(editor.ToJSON().ToString(true)));
+            Assert.Equal(Describe(editor), Describe(loaded));
+            Assert.Equal(2, loaded.transform.childCount);
         }
 
         [Fact]

@@ -68,7 +68,7 @@ public class PropertyStreamEditor : MonoBehaviour, IJSON
         GizmoScale = source.GetField("gizmoScale", GizmoScale);
         StreamSpacing = source.GetField("streamSpacing", StreamSpacing);
 
-        PropertyStreams = new List<PropertyStream>();
+        ClearPropertyStreams();
 
         if (!source.HasField("propertyStreams"))
             return;
