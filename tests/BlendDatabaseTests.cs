@@ -114,6 +114,7 @@ namespace Tests
             Assert.False(new SortedBlendDatabase(1f).TryGetMissingFromScale(0, out _, out _, out var length, out _, out _));
             Assert.Equal(-1, length);
             Assert.Equal(new[] { "Invalid colors count 3" }, Errors(() => db.AddColorMatchData(L(L(Set(3))))));
+            Check(new SortedBlendDatabase(new MemoryStream(db.ToByteArray())));
         }
 
         [Fact]

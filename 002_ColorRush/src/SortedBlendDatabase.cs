@@ -638,14 +638,15 @@ public class SortedBlendDatabase
     }
 
     /// <summary>
-    /// Sets with an invalid colour count are still added, but carry no colour bytes.
+    /// Sets with an invalid colour count carry no colour bytes and are left out.
     /// </summary>
     public void AddColorMatchData(List<List<Color>> colorSets)
     {
         if (colorSets is null) return;
         foreach (var colorSet in colorSets)
         {
-            _sourceColorMatches.Add(new ColorSet(colorSet));
+            var match = new ColorSet(colorSet);
+            if (match.GetColors() != null) _sourceColorMatches.Add(match);
         }
     }
 
