@@ -27,6 +27,16 @@ namespace ColorRush
 			ApplyColorGradient( _instancedMeshes, Gradient );
 		}
 
+		private void OnDestroy()
+		{
+			if( _instancedMeshes.IsNullOrEmpty() ) return;
+
+			foreach( Mesh mesh in _instancedMeshes )
+			{
+				Destroy( mesh );
+			}
+		}
+
 		private static void ApplyColorGradient( List< Mesh > targetMeshes, Gradient sourceGradient )
 		{
 			if( targetMeshes.IsNullOrEmpty() ) return;
