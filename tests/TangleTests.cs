@@ -14,7 +14,7 @@ namespace Tests
         [InlineData("GooglePlayTangle")]
         public void DataIsTheScrambledBlobAsItIs(string name)
         {
-            string source = File.ReadAllText(Path.Combine(RepoRoot(), "001_JSONLib", "src", "UnityEngine", "Purchasing", "Security", name + ".cs"));
+            string source = File.ReadAllText(Path.Combine(RepoRoot(), "JSONLib", "src", "UnityEngine", "Purchasing", "Security", name + ".cs"));
             string blob = Regex.Match(source, "FromBase64String\\(\"([^\"]*)\"\\)").Groups[1].Value;
             byte[] data = name == "AppleTangle" ? AppleTangle.Data() : GooglePlayTangle.Data();
 
