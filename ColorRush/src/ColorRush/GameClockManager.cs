@@ -116,7 +116,7 @@ namespace ColorRush
 			{
 				for (int i = curClockCount; i < clockCount; ++i)
 				{
-					GameObject instance = GameObject.Instantiate(_subClock) as GameObject;
+					GameObject instance = GameObject.Instantiate(_subClock);
 					instance.transform.parent = _subClock.transform;
 					instance.transform.MakeLocalIdentity();
 					instance.transform.parent = _subClock.transform.parent;
@@ -203,7 +203,7 @@ namespace ColorRush
 				GameObject clockSource = ObjectRegister.Get<GameObject>("gameClock.clockMotionMarkSource");
 				_timeMarkMaterials = new List<DynamicMaterial>();
 				for(int i=0;i<timeCount;i++) {
-					GameObject newRoot = GameObject.Instantiate(clockSource) as GameObject;
+					GameObject newRoot = GameObject.Instantiate(clockSource);
 					newRoot.name = string.Format("MotionMarkSource_{0:00}", i);
 					newRoot.transform.parent = clockSource.transform.parent;
 					newRoot.transform.MakeLocalIdentity();
@@ -292,7 +292,7 @@ namespace ColorRush
 
 		static void Initialize() 
 		{
-			_gameObjectInstance = GameObject.Instantiate(Resources.Load<GameObject>("GUI/GameClock")) as GameObject;
+			_gameObjectInstance = GameObject.Instantiate(Resources.Load<GameObject>("GUI/GameClock"));
 
 			// Build the instance
 			_instance = new GameClockManager ();

@@ -279,7 +279,7 @@ namespace ColorRush
 				return;
 			
 			if ( instance == null )
-				instance = GameObject.Instantiate ( prefab ) as GameObject;
+				instance = GameObject.Instantiate ( prefab );
 			
 			instance.name = prefab.name;
 		}

@@ -394,7 +394,7 @@ namespace ColorRush.Menus {
             if (maxAudioVol < 0)
               maxAudioVol = scoreAudioSource.volume;
 
-            scoreAudioSource.volume = Mathf.Clamp01(Mathf.Lerp(0f, (float)maxAudioVol, countDownTime / fadeTime));
+            scoreAudioSource.volume = Mathf.Clamp01(Mathf.Lerp(0f, maxAudioVol, countDownTime / fadeTime));
           }
           else if (timeDif < fadeTime) {
             scoreAudioSource.volume = Mathf.Clamp01(Mathf.Lerp(0f, 1f, timeDif / fadeTime));
@@ -463,31 +463,31 @@ namespace ColorRush.Menus {
       float scale = 20f;
 
       Color[] pallete = new Color[] {
-        new Color32((byte)245, (byte)221, (byte)61, (byte)255),// Yellow
-        new Color32((byte)232, (byte)101, (byte)55, (byte)255),// Orange
-        new Color32((byte)97, (byte)41, (byte)228, (byte)255),// Blue
-        new Color32((byte)81, (byte)190, (byte)169, (byte)255),// Teal
-        new Color32((byte)168, (byte)250, (byte)87, (byte)255),// Lime
-        new Color32((byte)233, (byte)76, (byte)71, (byte)255),// Strawberry
-        new Color32((byte)126, (byte)66, (byte)242, (byte)255),// Purple
-        new Color32((byte)57, (byte)201, (byte)210, (byte)255),// Aqua
-        new Color32((byte)220, (byte)231, (byte)90, (byte)255),// Lemon
-        new Color32((byte)241, (byte)95, (byte)144, (byte)255),// Pink
-        new Color32((byte)251, (byte)158, (byte)247, (byte)255),// Orchid
-        new Color32((byte)245, (byte)235, (byte)164, (byte)255),//F5EBA4 Cream
-        new Color32((byte)242, (byte)156, (byte)97, (byte)255),//F29C61 Apricot
-        new Color32((byte)139, (byte)204, (byte)88, (byte)255),//8BCC58 Pastel Green
-        new Color32((byte)0, (byte)177, (byte)145, (byte)255),//00B191 Patina
-        new Color32((byte)250, (byte)196, (byte)220, (byte)255),//FAC4DC Pale Pink
-        new Color32((byte)225, (byte)64, (byte)69, (byte)255),//E14045 Cherry Red
-        new Color32((byte)87, (byte)105, (byte)249, (byte)255),//5769F9 Sea Blue
-        new Color32((byte)22, (byte)41, (byte)159, (byte)255),//16299F Royal Purple
-        new Color32((byte)156, (byte)229, (byte)220, (byte)255),//9CE5DC Crystal
-        new Color32((byte)176, (byte)138, (byte)251, (byte)255),//B08AFB Wisteria
+        new Color32(245, 221, 61, 255),// Yellow
+        new Color32(232, 101, 55, 255),// Orange
+        new Color32(97, 41, 228, 255),// Blue
+        new Color32(81, 190, 169, 255),// Teal
+        new Color32(168, 250, 87, 255),// Lime
+        new Color32(233, 76, 71, 255),// Strawberry
+        new Color32(126, 66, 242, 255),// Purple
+        new Color32(57, 201, 210, 255),// Aqua
+        new Color32(220, 231, 90, 255),// Lemon
+        new Color32(241, 95, 144, 255),// Pink
+        new Color32(251, 158, 247, 255),// Orchid
+        new Color32(245, 235, 164, 255),//F5EBA4 Cream
+        new Color32(242, 156, 97, 255),//F29C61 Apricot
+        new Color32(139, 204, 88, 255),//8BCC58 Pastel Green
+        new Color32(0, 177, 145, 255),//00B191 Patina
+        new Color32(250, 196, 220, 255),//FAC4DC Pale Pink
+        new Color32(225, 64, 69, 255),//E14045 Cherry Red
+        new Color32(87, 105, 249, 255),//5769F9 Sea Blue
+        new Color32(22, 41, 159, 255),//16299F Royal Purple
+        new Color32(156, 229, 220, 255),//9CE5DC Crystal
+        new Color32(176, 138, 251, 255),//B08AFB Wisteria
       };
 
-      int floor = Mathf.FloorToInt((float)i / scale);
-      float factor = ((float)i / scale) - floor;
+      int floor = Mathf.FloorToInt(i / scale);
+      float factor = (i / scale) - floor;
       int c = floor + 1;
 
       Color pureColor = Color.Lerp(pallete[floor % pallete.Length], pallete[c % pallete.Length], factor);
