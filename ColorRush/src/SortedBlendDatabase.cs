@@ -127,16 +127,16 @@ public class SortedBlendDatabase
             _sourceBlendokuData = new List<StaticBoardSet>();
             for (int i = 0; i < staticLevelCount; i++)
             {
-                var mset = StaticBoardSet.Read(br);
-                _sourceBlendokuData.Add(mset);
+                var boardSet = StaticBoardSet.Read(br);
+                _sourceBlendokuData.Add(boardSet);
             }
             
             int boxesLevelCount = br.ReadInt32();
             _sourceBoxesData = new List<StaticBoardSet>();
             for (int i = 0; i < boxesLevelCount; i++)
             {
-                var mset = StaticBoardSet.Read(br);
-                _sourceBoxesData.Add(mset);
+                var boardSet = StaticBoardSet.Read(br);
+                _sourceBoxesData.Add(boardSet);
             }
         }
     }
@@ -251,13 +251,13 @@ public class SortedBlendDatabase
         // variations per blend, so 10 blends yield 140 entries.
         var cutsCount = Mathf.Max(1, Mathf.FloorToInt(360 / _variationStep));
         Debug.Log("Steps = " + cutsCount);
-        var rgbs = new List<float>();
+        var deltaValues = new List<float>();
 
         _minScale = float.MaxValue;
         _maxScale = float.MinValue;
 
-        var blendCount = _sourceBlends.Count * cutsCount;
-        _variationIndicies = new VariationIndex[blendCount];
+        var variationCount = _sourceBlends.Count * cutsCount;
+        _variationIndicies = new VariationIndex[variationCount];
 
         var fullIndex = 0;
 
@@ -286,7 +286,7 @@ public class SortedBlendDatabase
                 _maxScale = Mathf.Max(_maxScale, deltaValue);
 
                 _variationIndicies[fullIndex] = variation;
-                rgbs.Add(deltaValue);
+                deltaValues.Add(deltaValue);
 
                 fullIndex++;
             }
@@ -297,18 +297,18 @@ public class SortedBlendDatabase
         Debug.Log("Total Blends calculated = " + fullIndex);
 
         var diff = _maxScale - _minScale;
-        for (var i = 0; i < rgbs.Count; i++)
+        for (var i = 0; i < deltaValues.Count; i++)
         {
             // Rescales scores to 0..1, where the smallest score becomes 0 and the largest becomes
             // 1.
-            rgbs[i] = (rgbs[i] - _minScale) / diff;
+            deltaValues[i] = (deltaValues[i] - _minScale) / diff;
         }
 
         // Sorts the variation table in step with the score copy, using the scores as keys.
-        Array.Sort(rgbs.ToArray(), _variationIndicies);
+        Array.Sort(deltaValues.ToArray(), _variationIndicies);
 
-        rgbs.Clear();
-        rgbs = null;
+        deltaValues.Clear();
+        deltaValues = null;
     }
 
 
@@ -342,8 +342,8 @@ public class SortedBlendDatabase
             relativeCountOffset = 1;
 
         var result = new Color[count * 2];
-        var totalIndex = Mathf.Clamp01(scaleFactor);
-        var centerIndex = Mathf.RoundToInt(totalIndex * (_variationIndicies.Length - 1));
+        var clampedScale = Mathf.Clamp01(scaleFactor);
+        var centerIndex = Mathf.RoundToInt(clampedScale * (_variationIndicies.Length - 1));
 
         var allIndicies = new int[count];
         for (var i = 0; i < count; i++)
@@ -419,16 +419,16 @@ public class SortedBlendDatabase
             for (var index1 = 0; index1 < blendIndex; index1++)
             {
                 var blendB = _sourceBlends[index1];
-                var currentVector = new Vector3(
+                var startVector = new Vector3(
                     blendA.Start.r - blendB.Start.r,
                     blendA.Start.g - blendB.Start.g,
                     blendA.Start.b - blendB.Start.b);
-                var nextVector = new Vector3(
+                var endVector = new Vector3(
                     blendA.End.r - blendB.End.r,
                     blendA.End.g - blendB.End.g,
                     blendA.End.b - blendB.End.b);
 
-                var current = currentVector.magnitude + nextVector.magnitude;
+                var current = startVector.magnitude + endVector.magnitude;
 
                 if (current < min)
                 {
@@ -489,12 +489,12 @@ public class SortedBlendDatabase
         }
 
         var index = Mathf.RoundToInt((_sourceMissingData.Count - 1) * scaleFactor);
-        var color = _sourceMissingData[index];
-        startColor = color.GetStartColor();
-        endColor = color.GetEndColor();
-        length = color.GetLength();
-        goal = color.GetGoal();
-        decoys =  color.GetDecoys();
+        var missingSet = _sourceMissingData[index];
+        startColor = missingSet.GetStartColor();
+        endColor = missingSet.GetEndColor();
+        length = missingSet.GetLength();
+        goal = missingSet.GetGoal();
+        decoys =  missingSet.GetDecoys();
         return true;
     }
 
@@ -671,8 +671,8 @@ public class SortedBlendDatabase
         // dimensionsSets. Each dimensions entry needs two values.
         for (var i = 0; i < dimensionsSets.Count; i++)
         {
-            var missingSet = new StaticBoardSet(dimensionsSets[i], tileIndiciesSets[i], colorsSets[i], keyIndiciesSets[i]);
-            _sourceBlendokuData.Add(missingSet);
+            var boardSet = new StaticBoardSet(dimensionsSets[i], tileIndiciesSets[i], colorsSets[i], keyIndiciesSets[i]);
+            _sourceBlendokuData.Add(boardSet);
         }
     }
     
@@ -680,8 +680,8 @@ public class SortedBlendDatabase
     {
         for (var i = 0; i < dimensionsSets.Count; i++)
         {
-            var missingSet = new StaticBoardSet(dimensionsSets[i], tileIndiciesSets[i], colorsSets[i], keyIndiciesSets[i]);
-            _sourceBoxesData.Add(missingSet);
+            var boardSet = new StaticBoardSet(dimensionsSets[i], tileIndiciesSets[i], colorsSets[i], keyIndiciesSets[i]);
+            _sourceBoxesData.Add(boardSet);
         }
     }
     
@@ -954,8 +954,8 @@ public class SortedBlendDatabase
 
         public static ColorSet Read(BinaryReader br)
         {
-            var stateLength = br.ReadInt32();
-            return new ColorSet(br.ReadBytes(stateLength));
+            var valuesLength = br.ReadInt32();
+            return new ColorSet(br.ReadBytes(valuesLength));
         }
 
         public void Write(BinaryWriter bw)
@@ -974,9 +974,9 @@ public class SortedBlendDatabase
 
         internal Blend(Color32 start, Color32 end)
         {
-            var r = GetBytesFromColor(start);
-            var r2 = GetBytesFromColor(end);
-            _values = new[] { r[0], r[1], r[2], r2[0], r2[1], r2[2] };
+            var startBytes = GetBytesFromColor(start);
+            var endBytes = GetBytesFromColor(end);
+            _values = new[] { startBytes[0], startBytes[1], startBytes[2], endBytes[0], endBytes[1], endBytes[2] };
         }
 
         public Blend(byte[] byteArray)
