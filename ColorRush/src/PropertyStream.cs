@@ -42,13 +42,13 @@ public class PropertyStream : MonoBehaviour, IJSON
     {
         var result = new LFJSONObject();
         result.AddField("id", Id);
-        var json1 = new LFJSONObject();
+        var curves = new LFJSONObject();
         for (var i = 0; i < PropertyIds.Count; i++)
         {
-            json1.AddField(PropertyIds[i], AnimationCurves[i].ToJson());
+            curves.AddField(PropertyIds[i], AnimationCurves[i].ToJson());
         }
 
-        result.AddField("curves", json1);
+        result.AddField("curves", curves);
         return result;
     }
 

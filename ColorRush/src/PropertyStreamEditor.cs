@@ -107,14 +107,14 @@ public class PropertyStreamEditor : MonoBehaviour, IJSON
         var streams = GetPropertyStreams();
         if (streams.IsNullOrEmpty()) return;
 
-        int it = 0;
+        int index = 0;
 
         foreach (var pStream in streams)
         {
             // Streams start 2 units out on the side the spacing points to. Spacing 2 gives y = 2,
             // 4, 6; spacing -3 gives -2, -5, -8; spacing 0 puts all at 2.
-            pStream.transform.localPosition = new Vector3(0, (StreamSpacing < 0 ? -2f : 2f) + (it * StreamSpacing), 0);
-            it++;
+            pStream.transform.localPosition = new Vector3(0, (StreamSpacing < 0 ? -2f : 2f) + (index * StreamSpacing), 0);
+            index++;
         }
     }
 

@@ -238,8 +238,8 @@ namespace ColorRush
 			if (string.IsNullOrEmpty(character))
 				return;
 
-			int unlockString = PlayerPrefsExtended.GetInt(GetCharacterUnlockKey(character), 0);
-			bool isUnlocked = unlockString == 1;
+			int unlockValue = PlayerPrefsExtended.GetInt(GetCharacterUnlockKey(character), 0);
+			bool isUnlocked = unlockValue == 1;
 
 			if (isUnlocked == value)
 				return;

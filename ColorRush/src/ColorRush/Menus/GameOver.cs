@@ -330,7 +330,7 @@ namespace ColorRush.Menus {
     public IEnumerator CountUpScoreWorker() {
       GameScore score = GameManager.ActiveScore;
 
-      TextChanger typeText = ObjectRegister.Get<TextChanger>("gameOver.scoreText");
+      TextChanger scoreText = ObjectRegister.Get<TextChanger>("gameOver.scoreText");
       TextMesh bestRecord = ObjectRegister.Get<TextMesh>("gameOver.bestText");
 
       DynamicMaterial scoreMaterial = ObjectRegister.Get<DynamicMaterial>("gameOver.scoreColor");
@@ -343,7 +343,7 @@ namespace ColorRush.Menus {
       #region Count-up Anticipation
 
       yield return new WaitForSeconds(0.4f);
-      if (typeText == null) yield break;
+      if (scoreText == null) yield break;
 
       #endregion
 
@@ -428,11 +428,11 @@ namespace ColorRush.Menus {
           scoreParticles.Emit(particlesPerNum);
         }
 
-        typeText.NewString = string.Format("<color=#{0}>{1:00}</color>", color.ToHexString(), scoreCount);
+        scoreText.NewString = string.Format("<color=#{0}>{1:00}</color>", color.ToHexString(), scoreCount);
 
         yield return null;
 
-      } while (typeText != null && timeDif < totalTime);
+      } while (scoreText != null && timeDif < totalTime);
 
       scoreAudioSource.volume = 0f;
 
@@ -570,7 +570,7 @@ namespace ColorRush.Menus {
         return;
       });
 
-      List<Color> stateColor = new List<Color>() {
+      List<Color> stageColors = new List<Color>() {
         new Color32(105, 67, 132, 255),
         new Color32(4, 201, 149, 255) //Teal
       };
@@ -579,7 +579,7 @@ namespace ColorRush.Menus {
         new List<string>() { "Ready?", "GO!" },
         new List<string>() { "countdownReady", "countdownGo" },
         new List<float>() { 1f, 0.5f },
-        stateColor,
+        stageColors,
         new List<GameIntermission.StageSize>() { GameIntermission.StageSize.Small, GameIntermission.StageSize.Small }
       );
 
@@ -602,7 +602,7 @@ namespace ColorRush.Menus {
         return;
       });
 
-      List<Color> stateColor = new List<Color>() {
+      List<Color> stageColors = new List<Color>() {
         new Color32(105, 67, 132, 255),
         new Color32(4, 201, 149, 255) //Teal
       };
@@ -611,7 +611,7 @@ namespace ColorRush.Menus {
         new List<string>() { "Ready?", "GO!" },
         new List<string>() { "countdownReady", "countdownGo" },
         new List<float>() { 1f, 0.5f },
-        stateColor,
+        stageColors,
         new List<GameIntermission.StageSize>() { GameIntermission.StageSize.Small, GameIntermission.StageSize.Small }
       );
 
