@@ -41,21 +41,21 @@ public class PropertyStream : MonoBehaviour, IJSON
     public LFJSONObject ToJSON()
     {
         var result = new LFJSONObject();
-        result.AddField("id", Id);
+        result.AddField(PropertyStreamConst.IdKey, Id);
         var curves = new LFJSONObject();
         for (var i = 0; i < PropertyIds.Count; i++)
         {
             curves.AddField(PropertyIds[i], AnimationCurves[i].ToJson());
         }
 
-        result.AddField("curves", curves);
+        result.AddField(PropertyStreamConst.CurvesKey, curves);
         return result;
     }
 
     public void FromJSON(LFJSONObject source)
     {
-        Id = source.GetField("id", Id);
-        var curves = source.GetField("curves");
+        Id = source.GetField(PropertyStreamConst.IdKey, Id);
+        var curves = source.GetField(PropertyStreamConst.CurvesKey);
 
         // Both lists are reset before the check, so a missing or empty "curves" leaves them empty
         // rather than stale.

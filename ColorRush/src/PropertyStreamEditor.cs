@@ -43,8 +43,8 @@ public class PropertyStreamEditor : MonoBehaviour, IJSON
     public LFJSONObject ToJSON()
     {
         LFJSONObject result = new LFJSONObject();
-        result.AddField("gizmoScale", GizmoScale);
-        result.AddField("streamSpacing", StreamSpacing);
+        result.AddField(PropertyStreamConst.GizmoScaleKey, GizmoScale);
+        result.AddField(PropertyStreamConst.StreamSpacingKey, StreamSpacing);
 
         // With no streams the "propertyStreams" field is left out, and FromJSON then loads an
         // empty list.
@@ -57,7 +57,7 @@ public class PropertyStreamEditor : MonoBehaviour, IJSON
             jsonStreams.Add(item.ToJSON());
         }
 
-        result.AddField("propertyStreams", jsonStreams);
+        result.AddField(PropertyStreamConst.PropertyStreamKey, jsonStreams);
 
         return result;
     }
@@ -65,15 +65,15 @@ public class PropertyStreamEditor : MonoBehaviour, IJSON
     public void FromJSON(LFJSONObject source)
     {
         // Current values are passed as the fallback for absent fields.
-        GizmoScale = source.GetField("gizmoScale", GizmoScale);
-        StreamSpacing = source.GetField("streamSpacing", StreamSpacing);
+        GizmoScale = source.GetField(PropertyStreamConst.GizmoScaleKey, GizmoScale);
+        StreamSpacing = source.GetField(PropertyStreamConst.StreamSpacingKey, StreamSpacing);
 
         ClearPropertyStreams();
 
-        if (!source.HasField("propertyStreams"))
+        if (!source.HasField(PropertyStreamConst.PropertyStreamKey))
             return;
 
-        var jsonStreams = source.GetField("propertyStreams").Items.ToArray();
+        var jsonStreams = source.GetField(PropertyStreamConst.PropertyStreamKey).Items.ToArray();
 
         foreach (var item in jsonStreams)
         {
