@@ -175,7 +175,7 @@ namespace ColorRush
 			
 			// The clock is hidden only once the target is 0 or less and the shown time has fallen
 			// to 0.01.
-			bool visible = hideClock && _currentClockAnimTime <= 0.01f ? false : true;
+			bool visible = !(hideClock && _currentClockAnimTime <= 0.01f);
 			anim.SetActiveSafe(visible);
 		}
 		

@@ -363,14 +363,14 @@ namespace ColorRush
 		public static int GetCharacterUnlockLevel (string character)
 		{
 			switch (character) {
-				case MonkeyId: { return 10; } break;
-				case PandaId: { return 25; } break;
-				case PigId: { return 50; } break;
-				case RabbitId: { return 75; } break;
-				case MouseId: { return 100; } break;
-				case KingId: { return 150; } break;
-				case EagleId: { return 200; } break;
-				case SenorCubistId: { return 250; } break;
+				case MonkeyId: { return 10; }
+				case PandaId: { return 25; }
+				case PigId: { return 50; }
+				case RabbitId: { return 75; }
+				case MouseId: { return 100; }
+				case KingId: { return 150; }
+				case EagleId: { return 200; }
+				case SenorCubistId: { return 250; }
 			}
 
 			return -1;
